@@ -1,3 +1,4 @@
+using System;
 using TorreBex.Controls;
 using TorreBex.Helpers;
 using TorreBex.Services;
@@ -20,9 +21,46 @@ namespace TorreBex.Views
         private ScrollView scrollview;
         private Frame dropdownMenu;
 
+        /// <summary>
+        /// The width of the menu's separator.
+        /// </summary>
+        private const double TimeMaxArticles = 30;
+
         public ArticlePage()
         {
             InitializeComponent();
+        }
+
+        private ArticleViewModel ViewModel => (ArticleViewModel)BindingContext;
+
+        protected override void OnDisappearing()
+        {
+            base.OnDisappearing();
+            ViewModel.StopSpeaking();
+        }
+
+        private void Menu_Clicked(object sender, EventArgs e)
+        {
+            ViewModel.IsMenuOpen = !ViewModel.IsMenuOpen;
+            DropdownMenu.Show(dropdownMenu, ViewModel.IsMenuOpen);
+        }
+
+        private void MenuItem_Tapped(object sender, EventArgs e)
+        {
+            ViewModel.IsMenuOpen = false;
+            DropdownMenu.Show(dropdownMenu, false);
+        }
+
+        private void SwipeBackgroundUp_Swiped(object sender, SwipedEventArgs e)
+        {
+            MenuItem_Tapped(sender, e);
+            scrollview.ScrollToAsync(0, scrollview.ScrollY + Height / 2, true);
+        }
+
+        private void SwipeBackgroundDown_Swiped(object sender, SwipedEventArgs e)
+        {
+            MenuItem_Tapped(sender, e);
+            scrollview.ScrollToAsync(0, scrollview.ScrollY - Height / 2, true);
         }
 
         /// <summary>

@@ -1,5 +1,7 @@
+using System;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
+using TorreBex.Helpers;
 using TorreBex.ViewModels;
 using TorreBex.Models;
 using TorreBex.Common;
@@ -12,5 +14,32 @@ namespace TorreBex.Views
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class FeedsPage : ContentPage
     {
+        public FeedsPage()
+        {
+            InitializeComponent();
+            refreshButton.Clicked += (sender, e) => newsCollectionView.ScrollTo(0);
+        }
+
+        private FeedsViewModel ViewModel => (FeedsViewModel)BindingContext;
+
+        protected override async void OnAppearing()
+        {
+            base.OnAppearing();
+            await ViewModel.OnAppearingAsync();
+        }
+
+        private void Menu_Clicked(object sender, EventArgs e)
+        {
+            ViewModel.IsMenuOpen = !ViewModel.IsMenuOpen;
+            DropdownMenu.Show(dropdownMenu, ViewModel.IsMenuOpen);
+        }
+
+        private void MenuItem_Tapped(object sender, EventArgs e)
+        {
+            ViewModel.IsMenuOpen = false;
+            DropdownMenu.Show(dropdownMenu, false);
+        }
+
+        private void newsCollectionView_Scrolled(object sender, ItemsViewScrolledEventArgs e) => ViewModel.IsAtTop = e.FirstVisibleItemIndex == 0;
     }
 }

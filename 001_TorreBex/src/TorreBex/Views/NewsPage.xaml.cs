@@ -1,3 +1,5 @@
+using System;
+using TorreBex.Common;
 using TorreBex.Controls;
 using TorreBex.Helpers;
 using TorreBex.Models;
@@ -10,10 +12,43 @@ namespace TorreBex.Views
 {
     public partial class NewsPage : ContentPage
     {
+        private Button openSearchButton;
+        private Frame searchBar;
+        private Label searchLogo;
+        private BorderlessEntry entrySearch;
+        private Button CloseSearchButton;
+        private RefreshView newsRefreshView;
+        private CollectionView newsCollectionView;
+        private Button refreshButton;
+
         public NewsPage()
         {
             InitializeComponent();
+            refreshButton.Clicked += (sender, e) => newsCollectionView.ScrollTo(0);
         }
+
+        private NewsViewModel ViewModel => (NewsViewModel)BindingContext;
+
+        protected override async void OnAppearing()
+        {
+            base.OnAppearing();
+            await ViewModel.OnAppearingAsync();
+        }
+
+        private object LoadArticleTemplate() => new ArticleCell();
+
+        private void newsCollectionView_Scrolled(object sender, ItemsViewScrolledEventArgs e) => ViewModel.IsAtTop = e.FirstVisibleItemIndex == 0;
+
+        /// <summary>
+        /// The search bar grows from nothing to the page's width, less the star's column.
+        /// </summary>
+        private void OpenSearchButton_Clicked(object sender, EventArgs e)
+        {
+            DropdownMenu.Resize(searchBar, WidthRequestProperty, 0, Width - 60);
+            entrySearch.Focus();
+        }
+
+        private void CloseSearchButton_Clicked(object sender, EventArgs e) => searchBar.WidthRequest = 0;
 
         private void InitializeComponent()
         {

@@ -1,0 +1,7 @@
+namespace TorreBex.Models
+{
+    public class Source
+    {
+        public string Name { get; set; }
+    }
+}
