@@ -66,6 +66,7 @@ namespace HeadlessPhone
                 Ask(alert, $"alert: {alert.Title}: {alert.Message} [{alert.Accept}/{alert.Cancel}]"));
             var app = new App();
             shell = (Shell)app.MainPage;
+            shell.IsPlatformEnabled = true;
             app.SendStart();
             ((IPageController)shell).SendAppearing();
         });
@@ -202,7 +203,7 @@ namespace HeadlessPhone
             var tappable = element is Button || element is View tapped && tapped.GestureRecognizers.OfType<TapGestureRecognizer>().Any();
             if (tappable)
                 taps.Add(element);
-            if (tappable || !string.IsNullOrWhiteSpace(text))
+            if (tappable || element is Entry || !string.IsNullOrWhiteSpace(text))
                 screen.AppendLine((tappable ? $"[{taps.Count}] " : "") + kind + (text == null ? "" : ": " + Show(text)));
             if (element is View view)
                 swipes.AddRange(view.GestureRecognizers.OfType<SwipeGestureRecognizer>().Select(swipe => (view, swipe)));
