@@ -266,7 +266,7 @@ namespace HeadlessPhone
                 }
                 catch (Exception e)
                 {
-                    Console.WriteLine("error: " + e);
+                    Console.WriteLine("error: " + e.GetBaseException().Message);
                 }
                 Interlocked.Decrement(ref pending);
             }
@@ -295,6 +295,8 @@ namespace HeadlessPhone
 
         public void BeginInvokeOnMainThread(Action action)
         {
+            if (queue.IsAddingCompleted)
+                return;
             Interlocked.Increment(ref pending);
             queue.Add(action);
         }
