@@ -1,3 +1,4 @@
+using TorreBex.ViewModels;
 using Xamarin.Forms;
 
 namespace TorreBex.Helpers
@@ -11,8 +12,16 @@ namespace TorreBex.Helpers
         const double Width = 200;
         const double ClosedWidth = 50;
 
-        public static void Show(Frame menu, bool open)
+        /// <summary>
+        /// Opens the menu when it is closed, else closes it.
+        /// </summary>
+        public static void Toggle(Frame menu, IMenuViewModel viewModel) => Show(menu, viewModel, !viewModel.IsMenuOpen);
+
+        public static void Close(Frame menu, IMenuViewModel viewModel) => Show(menu, viewModel, false);
+
+        static void Show(Frame menu, IMenuViewModel viewModel, bool open)
         {
+            viewModel.IsMenuOpen = open;
             Resize(menu, VisualElement.HeightRequestProperty, open ? 0 : Height, open ? Height : 0);
             Resize(menu, VisualElement.WidthRequestProperty, open ? ClosedWidth : Width, open ? Width : ClosedWidth);
         }

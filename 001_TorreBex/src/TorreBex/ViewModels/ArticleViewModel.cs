@@ -13,7 +13,7 @@ namespace TorreBex.ViewModels
     /// <summary>
     /// One article: bookmark, share, open in the browser, read aloud.
     /// </summary>
-    public class ArticleViewModel : BaseViewModel
+    public class ArticleViewModel : BaseViewModel, IMenuViewModel
     {
         const string SpeakIcon = "\uF028";
         const string StopIcon = "\uF04D";

@@ -10,7 +10,7 @@ namespace TorreBex.ViewModels
     /// <summary>
     /// The My Feeds tab: the saved searches as tabs, and the selected one's articles.
     /// </summary>
-    public class FeedsViewModel : ArticlesViewModel
+    public class FeedsViewModel : ArticlesViewModel, IMenuViewModel
     {
         Feed selectedFeed;
         bool isMenuOpen;

@@ -39,17 +39,9 @@ namespace TorreBex.Views
             ViewModel.StopSpeaking();
         }
 
-        private void Menu_Clicked(object sender, EventArgs e)
-        {
-            ViewModel.IsMenuOpen = !ViewModel.IsMenuOpen;
-            DropdownMenu.Show(dropdownMenu, ViewModel.IsMenuOpen);
-        }
+        private void Menu_Clicked(object sender, EventArgs e) => DropdownMenu.Toggle(dropdownMenu, ViewModel);
 
-        private void MenuItem_Tapped(object sender, EventArgs e)
-        {
-            ViewModel.IsMenuOpen = false;
-            DropdownMenu.Show(dropdownMenu, false);
-        }
+        private void MenuItem_Tapped(object sender, EventArgs e) => DropdownMenu.Close(dropdownMenu, ViewModel);
 
         private void SwipeBackgroundUp_Swiped(object sender, SwipedEventArgs e)
         {
