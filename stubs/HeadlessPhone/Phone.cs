@@ -79,7 +79,10 @@ namespace HeadlessPhone
             if (dialog != null)
                 Answer(line);
             else
-                Play(line.Split(' ', 2)[0], line.Contains(' ') ? line.Split(' ', 2)[1] : "");
+            {
+                var words = line.Split(' ', 2);
+                Play(words[0], words.Length > 1 ? words[1] : "");
+            }
         });
 
         public void Dispose()
