@@ -18,6 +18,7 @@ namespace TorreBex.Tests
             Assert.Contains("Label: Indie Insider\n[1] Button: \\uF141\nLabel: Speedrun marathon raises funds\n"
                 + "Label: Published 07/12/2026\nLabel: at 18:00\nLabel: by Tom Becker\n", screen);
             Assert.Contains("Label: The charity speedrun marathon raised a record sum for research.\n[5] Button: Read more", screen);
+            session.AssertGradientsInOrder();
             session.Run("back");
             Assert.Equal("Speedrun marathon raises funds", session.Titles()[0]);
             Assert.DoesNotContain("Label: by", session.Tap("Mobile RPG tops revenue chart"));

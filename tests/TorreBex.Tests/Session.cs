@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Net;
@@ -50,6 +51,20 @@ namespace TorreBex.Tests
         /// The view model of the page on screen.
         /// </summary>
         public T ViewModel<T>() => (T)((Shell)Application.Current.MainPage).CurrentPage.BindingContext;
+
+        /// <summary>
+        /// Each gradient on the page on screen has its stops within 0 to 1 and in order, as Android draws them.
+        /// </summary>
+        public void AssertGradientsInOrder()
+        {
+            var gradients = Gradients(((Shell)Application.Current.MainPage).CurrentPage).ToList();
+            Assert.NotEmpty(gradients);
+            Assert.All(gradients, stops => Assert.Equal(stops.Select(s => Math.Clamp(s, 0, 1)).OrderBy(s => s), stops));
+        }
+
+        static IEnumerable<float[]> Gradients(Element element) =>
+            (element is VisualElement { Background: GradientBrush brush } ? new[] { brush.GradientStops.Select(s => s.Offset).ToArray() } : new float[0][])
+            .Concat(((IElementController)element).LogicalChildren.SelectMany(Gradients));
 
         /// <summary>
         /// Starts the phone again, on the same data folder.

@@ -9,8 +9,11 @@ namespace TorreBex.Tests
         {
             using var session = new Session();
             Assert.Contains("Tabs: [News] | My Feeds | About", session.Screen);
+            session.AssertGradientsInOrder();
             Assert.Contains("Tabs: News | [My Feeds] | About", session.Run("tab My Feeds"));
+            session.AssertGradientsInOrder();
             Assert.Contains("Tabs: News | My Feeds | [About]", session.Run("tab About"));
+            session.AssertGradientsInOrder();
             Assert.Contains("Tabs: [News] | My Feeds | About", session.Run("tab News"));
         }
 

@@ -101,7 +101,7 @@ namespace TorreBex.Views
             };
             background.GradientStops.Add(new GradientStop { Color = Color.FromHex("#262626"), Offset = 0.1f });
             background.GradientStops.Add(new GradientStop { Color = (Color)FindStaticResource("Dark"), Offset = 0.75f });
-            background.GradientStops.Add(new GradientStop { Color = Color.FromHex("#0D0D0D"), Offset = 65f });
+            background.GradientStops.Add(new GradientStop { Color = Color.FromHex("#0D0D0D"), Offset = 0.9f });
             background.GradientStops.Add(new GradientStop { Color = Color.Black, Offset = 1f });
 
             var content = new Grid

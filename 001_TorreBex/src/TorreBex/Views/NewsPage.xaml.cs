@@ -220,7 +220,7 @@ namespace TorreBex.Views
             };
             background.GradientStops.Add(new GradientStop(Color.FromHex("#262626"), 0.1f));
             background.GradientStops.Add(new GradientStop(AppResource<Color>("Dark"), 0.75f));
-            background.GradientStops.Add(new GradientStop(Color.FromHex("#0D0D0D"), 65f));
+            background.GradientStops.Add(new GradientStop(Color.FromHex("#0D0D0D"), 0.9f));
             background.GradientStops.Add(new GradientStop(Color.Black, 1f));
             Background = background;
 
