@@ -64,7 +64,7 @@ namespace TorreBex
                     HorizontalOptions = LayoutOptions.Center,
                     VerticalOptions = LayoutOptions.Center
                 };
-                icon.SetBinding(Label.TextProperty, new Binding("IsSaved", converter: new BoolToBookmarkConveter(), source: RelativeBindingSource.TemplatedParent));
+                icon.SetBinding(Label.TextProperty, new Binding("IsSaved", converter: new BoolToBookmarkConverter(), source: RelativeBindingSource.TemplatedParent));
                 return new Frame { Style = buttonFrame, Padding = new Thickness(0), Content = icon };
             }));
 

@@ -27,7 +27,7 @@ namespace TorreBex.Common
             var date = new Label { FontFamily = "P-Regular", FontSize = 13, TextColor = fontColor };
             date.SetBinding(Label.TextProperty, "PublishDate");
             var mark = new Label { FontFamily = "FaSolid", FontSize = 18, TextColor = primary, HorizontalOptions = LayoutOptions.EndAndExpand };
-            mark.SetBinding(Label.TextProperty, new Binding("IsSaved", converter: new BoolToBookmarkConveter()));
+            mark.SetBinding(Label.TextProperty, new Binding("IsSaved", converter: new BoolToBookmarkConverter()));
 
             var details = new StackLayout
             {

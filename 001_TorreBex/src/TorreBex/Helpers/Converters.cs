@@ -17,7 +17,7 @@ namespace TorreBex.Helpers
     /// <summary>
     /// A saved article shows a full bookmark, an unsaved one its outline.
     /// </summary>
-    public class BoolToBookmarkConveter : OneWayConverter
+    public class BoolToBookmarkConverter : OneWayConverter
     {
         public override object Convert(object value, Type targetType, object parameter, CultureInfo culture) => value is true ? "\uF02E" : "\uF097";
     }

@@ -52,9 +52,8 @@ namespace TorreBex.Views
 
         private void InitializeComponent()
         {
-            var boolToBookmarkConverter = new BoolToBookmarkConveter();
             var invertedBoolConverter = new InvertedBoolConverter();
-            Resources.Add("BoolToBookmarkConveter", boolToBookmarkConverter);
+            Resources.Add("BoolToBookmarkConverter", new BoolToBookmarkConverter());
             Resources.Add("InvertedBoolConverter", invertedBoolConverter);
 
             var viewModelSource = new RelativeBindingSource(RelativeBindingSourceMode.FindAncestorBindingContext, typeof(NewsViewModel));
