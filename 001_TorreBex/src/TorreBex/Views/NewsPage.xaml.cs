@@ -16,7 +16,7 @@ namespace TorreBex.Views
         private Frame searchBar;
         private Label searchLogo;
         private BorderlessEntry entrySearch;
-        private Button CloseSearchButton;
+        private Button closeSearchButton;
         private RefreshView newsRefreshView;
         private CollectionView newsCollectionView;
         private Button refreshButton;
@@ -153,7 +153,7 @@ namespace TorreBex.Views
             entrySearch.SetBinding(Entry.ReturnCommandProperty, new Binding("LoadSearch", source: viewModelSource));
             searchContent.Children.Add(entrySearch);
 
-            CloseSearchButton = new Button
+            closeSearchButton = new Button
             {
                 Text = "\uF057",
                 FontFamily = "FaSolid",
@@ -166,10 +166,10 @@ namespace TorreBex.Views
                 BackgroundColor = AppResource<Color>("DarkSecondary"),
                 TextColor = AppResource<Color>("FontColor")
             };
-            Grid.SetColumn(CloseSearchButton, 2);
-            CloseSearchButton.SetBinding(Button.CommandProperty, new Binding("CloseSearch", source: viewModelSource));
-            CloseSearchButton.Clicked += CloseSearchButton_Clicked;
-            searchContent.Children.Add(CloseSearchButton);
+            Grid.SetColumn(closeSearchButton, 2);
+            closeSearchButton.SetBinding(Button.CommandProperty, new Binding("CloseSearch", source: viewModelSource));
+            closeSearchButton.Clicked += CloseSearchButton_Clicked;
+            searchContent.Children.Add(closeSearchButton);
 
             searchBar.Content = searchContent;
             searchGrid.Children.Add(searchBar);
