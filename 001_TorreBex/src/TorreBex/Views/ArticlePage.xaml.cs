@@ -24,7 +24,7 @@ namespace TorreBex.Views
         /// <summary>
         /// The width of the menu's separator.
         /// </summary>
-        private const double TimeMaxArticles = 30;
+        private const double MenuSeparatorWidth = 30;
 
         public ArticlePage()
         {
@@ -332,7 +332,7 @@ namespace TorreBex.Views
             menuStack.Children.Add(new BoxView
             {
                 HeightRequest = 1,
-                WidthRequest = TimeMaxArticles,
+                WidthRequest = MenuSeparatorWidth,
                 BackgroundColor = (Color)Resource("FontColor"),
                 Opacity = 0.1
             });
